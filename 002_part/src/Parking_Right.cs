@@ -1,0 +1,22 @@
+using UnityEngine;
+
+/// <summary>
+/// Tells ParkingTrigger the car touches the right edge, which blocks parking.
+/// </summary>
+public class Parking_Right : MonoBehaviour
+{
+    public void OnTriggerEnter(Collider ParkingArea)
+    {
+        if (ParkingArea.gameObject.tag == "Player")
+        {
+            ParkingTrigger.Isouter_RightCollider = true;
+        }
+    }
+    public void OnTriggerExit(Collider ParkingArea)
+    {
+        if (ParkingArea.gameObject.tag == "Player")
+        {
+            ParkingTrigger.Isouter_RightCollider = false;
+        }
+    }
+}
