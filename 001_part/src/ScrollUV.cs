@@ -3,6 +3,9 @@ using UnityEngine;
 [Serializable]
 public partial class ScrollUV : MonoBehaviour
 {
+	public float scrollSpeed_X;
+	public float scrollSpeed_Y;
+
 	public ScrollUV()
 	{
 		scrollSpeed_X = 0.5f;
@@ -14,6 +17,7 @@ public partial class ScrollUV : MonoBehaviour
 		// Offset grows with elapsed seconds: speed 0.5 gives 1.5 at 3 s.
 		float num = Time.time * scrollSpeed_X;
 		float num2 = Time.time * scrollSpeed_Y;
+		GetComponent<Renderer>().material.mainTextureOffset = new Vector2(num, num2);
 	}
 
 	public virtual void Main()
