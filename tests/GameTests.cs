@@ -70,12 +70,14 @@ public class GameTests
             "press Canvas BrakeUp\npress Canvas AccUp\nwait 0.02\nget ControlValue.Text.text\n" +
             "press Canvas RevDown\npress Canvas LeftDown\nwait 0.1\nget ControlValue.Text.text\n" +
             "press Canvas LeftUp\npress Canvas RightDown\nwait 0.2\nget ControlValue.Text.text\npress Canvas RightUp\n" +
+            "press Canvas LeftDown\nwait 0.7\npress Canvas LeftUp\nwait 1\nget ControlValue.Text.text\nwait 0.02\nget ControlValue.Text.text\n" +
             "press GameManager Retry\nwait 4\nget Buttons");
         Assert.Equal(new[] { "Buttons = inactive", "Buttons = active", "Buttons = active" }, Lines(o, "Buttons"));
-        Assert.Equal(new[] { "1_1_True_", "0_-0.001_True_", "-0.5_0_True_", "-0.5_0_True_" },
+        Assert.Equal(new[] { "1_1_True_", "0_-0.001_True_", "-0.5_0_True_", "-0.5_0_True_", "-0.5_0_True_", "-0.5_0_True_" },
             Lines(o, "ControlValue").Select(l => string.Join("_", l.Split('_').Skip(1))));
         var steering = Lines(o, "ControlValue").Select(l => float.Parse(l.Split(' ')[2].Split('_')[0])).ToArray();
-        Assert.Equal(new[] { 0f, 0f, -0.2f, 0.2f }, steering.Select(s => (float)Math.Round(s, 3)));
+        // A released steer button brings the steering back to 0 and leaves it there.
+        Assert.Equal(new[] { 0f, 0f, -0.2f, 0.2f, 0f, 0f }, steering.Select(s => (float)Math.Round(s, 3)));
     }
 
     [Fact]
@@ -112,9 +114,11 @@ public class GameTests
     public void WaterTankFillsTheTruck()
     {
         var o = Play(Ready + "enter Tank\nshow\nget Figure.Animator.bools\nget Tank.CapsuleCollider.enabled\n" +
-            "wait 0.02\nget WaterTank.bl_MiniMapItem.enabled\nget WaterTank\nwait 1.3\nget WaterTank");
+            "wait 0.02\nget WaterTank.bl_MiniMapItem.enabled\nget WaterTank\nwait 1.3\nget WaterTank\n" +
+            "press GameManager Retry\nwait 4\npress GameManager hideTutorial\nenter Tank\nshow");
         Assert.Contains("Water: 200", o);
-        Assert.Contains("coin_txt: 50", o);
+        // The coins of the run before are kept.
+        Assert.Equal(new[] { "coin_txt: 50", "coin_txt: 100" }, Lines(o, "coin_txt"));
         Assert.Contains("Figure.Animator.bools = [jump, True]", o);
         Assert.Contains("Tank.CapsuleCollider.enabled = False", o);
         Assert.Contains("WaterTank has no bl_MiniMapItem", o);

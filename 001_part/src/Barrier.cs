@@ -22,6 +22,7 @@ public class Barrier : MonoBehaviour
 			t += Time.deltaTime / time;
 			yield return null;
 		}
+		transform.rotation = targetRot;
 	}
 
 	public virtual void Main()

@@ -202,10 +202,13 @@ public class AdjustSettingsManager : MonoBehaviour {
         //If the time has ended; continue on.
         if (ctime <= 0f)
         {
-            //If we want to fix bursting; and the desiredFps times the burst fix percentage under frames is greater then the current framews; display  log is on and run extra optimizations.
-            if (burstFixIfUnderThresholdPercent && (desiredFps * burstFixPercentUnderFramerate) >= fps && displayStatsInDebug)
+            //If we want to fix bursting; and the desiredFps times the burst fix percentage under frames is greater then the current framews; run extra optimizations, with a log if display log is on.
+            if (burstFixIfUnderThresholdPercent && (desiredFps * burstFixPercentUnderFramerate) >= fps)
             {
-                Debug.Log("Bursting fix!");
+                if (displayStatsInDebug)
+                {
+                    Debug.Log("Bursting fix!");
+                }
                 // These come on top of the regular pass below, so a slow tick makes burstFixCount
                 // + 1 passes that all use the same fps reading.
                 Optimize(burstFixCount);
@@ -619,7 +622,7 @@ public class AdjustSettingsManager : MonoBehaviour {
                 }
 
                 //Pixel Light Count Scaling up
-                if (fps > desiredFps + 20 && QualitySettings.pixelLightCount <= maxPixelLightCount)
+                if (fps > desiredFps + 20 && QualitySettings.pixelLightCount < maxPixelLightCount)
                 {
                     QualitySettings.pixelLightCount = QualitySettings.pixelLightCount + 1;
                     if (autoSaveSettingsForLoad)

@@ -84,9 +84,9 @@ public class ButtonUIevent : MonoBehaviour {
 		if (!steer1 && steerangle != 0) {
 			
 			if (steerangle > 0) {
-				steerangle -= smooth * Time.deltaTime;
+				steerangle = Mathf.Max (steerangle - smooth * Time.deltaTime, 0f);
 			} else if (steerangle < 1) {
-				steerangle += smooth * Time.deltaTime;
+				steerangle = Mathf.Min (steerangle + smooth * Time.deltaTime, 0f);
 			}
 			Debug.Log (steerangle);
 		}

@@ -50,6 +50,7 @@ public class CarGameplay : MonoBehaviour {
 		}
 		if(collider.gameObject.tag == "firedrum")
 		{
+			collider.enabled = false;
 			player_State.waterreduce();
 			Destroy(collider.gameObject.transform.parent.gameObject,2f);
 			collider.gameObject.transform.parent.GetComponent<bl_MiniMapItem> ().DestroyItem (true);

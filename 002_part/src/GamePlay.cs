@@ -216,13 +216,13 @@ using System;
 	public void coinCollect()
 	{
 		totalCoin += 50;
-		PlayerPrefs.SetInt("Coin",totalCoin);
+		PlayerPrefs.SetInt("Coin",PlayerPrefs.GetInt("Coin")+50);
 		updateStatus();
 	}
 	public void coinAdd()
 	{
 		totalCoin += 200;
-		PlayerPrefs.SetInt("Coin",totalCoin);
+		PlayerPrefs.SetInt("Coin",PlayerPrefs.GetInt("Coin")+200);
 		updateStatus();
 	}
 	public void watercollect()
@@ -453,7 +453,7 @@ public void resetPostion()
 		{
 			return;
 		}
-		Players[CarNumber-1].GetComponent<Rigidbody>().drag = 0.05f;
+		PlayerVehicle.GetComponent<Rigidbody>().drag = 0.05f;
 		 if (PlayerPrefs.GetInt("Coin") >= 100)
 		{
 			 life += 20;
@@ -494,7 +494,7 @@ public void resetPostion()
 		{
 			return;
 		}
-		Players[CarNumber-1].GetComponent<Rigidbody>().drag = 0.05f;
+		PlayerVehicle.GetComponent<Rigidbody>().drag = 0.05f;
 		
 		 if (PlayerPrefs.GetInt("Coin") >= 100)
 			{
