@@ -15,9 +15,7 @@ public partial class ScrollUV : MonoBehaviour
 	public virtual void Update()
 	{
 		// Offset grows with elapsed seconds: speed 0.5 gives 1.5 at 3 s.
-		float num = Time.time * scrollSpeed_X;
-		float num2 = Time.time * scrollSpeed_Y;
-		GetComponent<Renderer>().material.mainTextureOffset = new Vector2(num, num2);
+		GetComponent<Renderer>().material.mainTextureOffset = new Vector2(Time.time * scrollSpeed_X, Time.time * scrollSpeed_Y);
 	}
 
 	public virtual void Main()
