@@ -639,15 +639,15 @@ public class AdjustSettingsManager : MonoBehaviour {
             {
                 if (UseTerrains)
                 {
-                    int cost;
+                    int terrainIndex;
                     //Scaling Down TerrainDetailDistance
                     if (fps < desiredFps && terrains[0].GetComponent<Terrain>().detailObjectDistance > minTerrainDetailDistance)
                     {
                         // Only terrains[0] is tested against the limits, but every terrain is
                         // shifted by the same amount.
-                        for (cost = 0; cost < terrains.Length; cost++)
+                        for (terrainIndex = 0; terrainIndex < terrains.Length; terrainIndex++)
                         {
-                            terrains[cost].GetComponent<Terrain>().detailObjectDistance = terrains[cost].GetComponent<Terrain>().detailObjectDistance - detaldistanceSubtration;
+                            terrains[terrainIndex].GetComponent<Terrain>().detailObjectDistance = terrains[terrainIndex].GetComponent<Terrain>().detailObjectDistance - detaldistanceSubtration;
                         }
                         if (autoSaveSettingsForLoad)
                         {
@@ -661,11 +661,11 @@ public class AdjustSettingsManager : MonoBehaviour {
                     //Scaling Up Terrain Detail Distance
                     if (fps > desiredFps + 6 && terrains[0].GetComponent<Terrain>().detailObjectDistance < maxTerrainDetailDistance)
                     {
-                        for (cost = 0; cost < terrains.Length; cost++)
+                        for (terrainIndex = 0; terrainIndex < terrains.Length; terrainIndex++)
                         {
                             // Rises by a fixed 10 whatever detaldistanceSubtration is, and only
                             // above desiredFps + 6.
-                            terrains[cost].GetComponent<Terrain>().detailObjectDistance = terrains[cost].GetComponent<Terrain>().detailObjectDistance + 10;
+                            terrains[terrainIndex].GetComponent<Terrain>().detailObjectDistance = terrains[terrainIndex].GetComponent<Terrain>().detailObjectDistance + 10;
                         }
                         if (autoSaveSettingsForLoad)
                         {
