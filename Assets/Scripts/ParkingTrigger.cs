@@ -87,18 +87,18 @@ public class ParkingTrigger : MonoBehaviour
     }
 
 
-    public void OnTriggerEnter(Collider ParkingArea)
+    public void OnTriggerEnter(Collider other)
     {
 
-        if (ParkingArea.gameObject.tag == "Player")
+        if (other.gameObject.tag == "Player")
         {
             IsinnerCollider = true;
         }
 
     }
-    public void OnTriggerExit(Collider ParkingArea)
+    public void OnTriggerExit(Collider other)
     {
-        if (ParkingArea.gameObject.tag == "Player")
+        if (other.gameObject.tag == "Player")
         {
 
             IsinnerCollider = false;

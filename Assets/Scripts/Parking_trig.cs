@@ -18,10 +18,10 @@ public class Parking_trig : MonoBehaviour
         
     }
 
-    public void OnTriggerEnter(Collider ParkingArea)
+    public void OnTriggerEnter(Collider other)
     {
 
-        if (ParkingArea.gameObject.tag == "Player")
+        if (other.gameObject.tag == "Player")
         {
             in_trigger = true;
            // Each player entry starts another firedown, run on this object, so disabling this
@@ -30,9 +30,9 @@ public class Parking_trig : MonoBehaviour
         }
 
     }
-    public void OnTriggerExit(Collider ParkingArea)
+    public void OnTriggerExit(Collider other)
     {
-        if (ParkingArea.gameObject.tag == "Player")
+        if (other.gameObject.tag == "Player")
         {
 
             in_trigger = false;
