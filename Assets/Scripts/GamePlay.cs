@@ -137,12 +137,12 @@ using System;
         Ad.RequestInterstitial();
         
 		MonoBehaviour carControll  = (MonoBehaviour)PlayerVehicle.GetComponent("CarController");
-		MonoBehaviour player_controller = (MonoBehaviour)PlayerVehicle.GetComponent("CarAudio");
-		MonoBehaviour player_controller1 = (MonoBehaviour)PlayerVehicle.GetComponent("CarUserControl");
+		MonoBehaviour carAudio = (MonoBehaviour)PlayerVehicle.GetComponent("CarAudio");
+		MonoBehaviour carUserControl = (MonoBehaviour)PlayerVehicle.GetComponent("CarUserControl");
 
 		carControll.enabled = true;
-		player_controller.enabled = true;
-        player_controller1.enabled = true;
+		carAudio.enabled = true;
+        carUserControl.enabled = true;
 		transform.GetComponent<AudioSource>().volume = PlayerPrefs.GetFloat("VolumeLevel");
 		transform.GetComponent<AudioSource>().enabled = true;
 		yield return new WaitForSeconds(1);
@@ -706,8 +706,8 @@ public void resetPostion()
 			levelscore = totalParked*100;
 		}
 		int score = PlayerPrefs.GetInt("TotalScore")+levelscore;
-		Text tem = GameObject.Find("score_txt").GetComponent<Text>();
-		tem.text = "Score : "+levelscore;
+		Text scoreText = GameObject.Find("score_txt").GetComponent<Text>();
+		scoreText.text = "Score : "+levelscore;
 		PlayerPrefs.SetInt("TotalScore",score);
 		PlayerVehicle.GetComponent<Rigidbody>().drag = 5;
 		PlayerVehicle.GetComponent<Rigidbody>().isKinematic = true;
@@ -716,12 +716,12 @@ public void resetPostion()
 	}
 	public IEnumerator showScore()
 	{
-		Text tem = GameObject.Find("score_txt").GetComponent<Text>();
-		tem.text = "Score : "+levelscore;
+		Text scoreText = GameObject.Find("score_txt").GetComponent<Text>();
+		scoreText.text = "Score : "+levelscore;
 		yield return new WaitForSeconds(1);
-		tem.text = "Time : "+(int)timer.timeLeft;
+		scoreText.text = "Time : "+(int)timer.timeLeft;
 		yield return new WaitForSeconds(1);
-		tem.text = "Coin : "+totalCoin;
+		scoreText.text = "Coin : "+totalCoin;
 		yield return new WaitForSeconds(1);
 		StartCoroutine(showScore());
 	}
